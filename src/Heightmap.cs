@@ -82,8 +82,8 @@ namespace Oops.Xna.Framework
 
                     normal1 = vertexBack - vertices[index].Position;
                     normal2 = vertexLeft - vertices[index].Position;
-                    // The neighbour variables are reused to hold each triangle's normal; this is
-                    // only safe because each position is read before it is overwritten.
+                    // The neighbour variables are reused to hold each triangle's normal, so the
+                    // last triangle reads the back neighbour again from the array.
                     Vector3.Cross(ref normal1, ref normal2, out vertexBack);
 
                     normal1 = vertexLeft - vertices[index].Position;
@@ -103,7 +103,7 @@ namespace Oops.Xna.Framework
                     Vector3.Cross(ref normal1, ref normal2, out vertexRight);
 
                     normal1 = vertexRightBack - vertices[index].Position;
-                    normal2 = vertexBack - vertices[index].Position;
+                    normal2 = vertices[zBack * width + x].Position - vertices[index].Position;
                     Vector3.Cross(ref normal1, ref normal2, out vertexRightBack);
 
                     // The cross products are not normalised first, so larger triangles pull the

@@ -1,0 +1,10 @@
+namespace Oops.Xna.Framework
+{
+    public static class MathExtension
+    {
+        public static int Clamp(int value, int min, int max)
+        {
+            return value < min ? min : (value > max ? max : value);
+        }
+    }
+}
