@@ -89,13 +89,15 @@ namespace Oops.Xna.Framework.Physics
             {
                 Vector3 a = mesh.Vertices[i * 3], normal = mesh.Normals[i];
                 float height = Vector3.Dot(sphere.Position - a, normal);
-                if (height < 0.0f || height >= sphere.Radius) continue;
+                if (height <= -sphere.Radius || height >= sphere.Radius) continue;
 
+                // A centre that has passed the triangle's plane is pushed back out along its normal.
                 Vector3 closest = ClosestPointOnTriangle(sphere.Position, a, mesh.Vertices[i * 3 + 1], mesh.Vertices[i * 3 + 2], normal);
                 Vector3 delta = sphere.Position - closest;
                 float distance = delta.Length();
                 if (distance >= sphere.Radius) continue;
-                handler(sphere, mesh, distance > Epsilon ? delta / distance : normal, Points(closest, sphere.Radius - distance));
+                bool isAbove = height > Epsilon && distance > Epsilon;
+                handler(sphere, mesh, isAbove ? delta / distance : normal, Points(closest, sphere.Radius - (isAbove ? distance : height)));
             }
         }
 

@@ -13,7 +13,7 @@ namespace Oops.Xna.Framework.Physics
 
         public float DynamicFriction { get; set; } = 0.5f;
 
-        public float Restitution { get; set; } = 0.5f;
+        public float Restitution { get; set; }
 
         public Vector3 OffsetPosition { get; set; }
 

@@ -28,7 +28,7 @@ namespace Oops.Xna.Framework.Physics
             for (int i = 0; i < 3; i++)
             {
                 Vector3 axis = CollisionFunctions.Unit(i);
-                rows[i].Prepare(RigidBody0, anchor0 - RigidBody0.WorldCenterOfMass, RigidBody1, anchor1 - RigidBody1.WorldCenterOfMass, axis, Vector3.Dot(correction, axis));
+                rows[i].Prepare(RigidBody0, anchor0 - RigidBody0.WorldCenterOfMass, RigidBody1, anchor1 - RigidBody1.WorldCenterOfMass, axis, Vector3.Dot(correction, axis), 0.0f);
             }
         }
 

@@ -19,6 +19,10 @@ namespace Oops.Xna.Framework.Physics
         public Vector3 Velocity;
         public Vector3 Rotation;
 
+        // Velocities that only move the body out of overlaps, for one step.
+        internal Vector3 CorrectionVelocity;
+        internal Vector3 CorrectionRotation;
+
         internal float InverseMass = 1.0f;
         internal Matrix InverseInertia = Matrix.Identity;
         internal Matrix InverseInertiaWorld = Matrix.Identity;
@@ -117,14 +121,25 @@ namespace Oops.Xna.Framework.Physics
             Rotation *= Math.Max(0.0f, 1.0f - AngularDamping * elapsed);
         }
 
+        internal void SwapCorrectionVelocities()
+        {
+            Vector3 velocity = Velocity, rotation = Rotation;
+            Velocity = CorrectionVelocity;
+            Rotation = CorrectionRotation;
+            CorrectionVelocity = velocity;
+            CorrectionRotation = rotation;
+        }
+
         internal void Integrate(float elapsed)
         {
-            Vector3 centre = WorldCenterOfMass + Velocity * elapsed;
+            Vector3 centre = WorldCenterOfMass + (Velocity + CorrectionVelocity) * elapsed;
+            Vector3 rotation = Rotation + CorrectionRotation;
+            CorrectionVelocity = CorrectionRotation = Vector3.Zero;
             Matrix orientation = CollisionGroup.Orientation;
-            float angle = Rotation.Length() * elapsed;
+            float angle = rotation.Length() * elapsed;
             if (angle > 0.0f)
             {
-                orientation *= Matrix.CreateFromAxisAngle(Vector3.Normalize(Rotation), angle);
+                orientation *= Matrix.CreateFromAxisAngle(Vector3.Normalize(rotation), angle);
                 orientation = Matrix.CreateFromQuaternion(Quaternion.Normalize(Quaternion.CreateFromRotationMatrix(orientation)));
             }
             Vector3 position = centre - Vector3.TransformNormal(CenterOfMass, orientation);
