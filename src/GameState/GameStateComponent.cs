@@ -14,7 +14,7 @@ namespace Oops.Xna.Framework.GameState
 
     /// <summary>
     /// The game state service: initialises every screen, enters the first one added, and each
-    /// frame updates the current screen with the screens beneath it before asking it for the next.
+    /// frame asks the current screen for the next, then updates it with the screens beneath it.
     /// </summary>
     public class GameStateComponent : DrawableGameComponent
     {
@@ -40,9 +40,7 @@ namespace Oops.Xna.Framework.GameState
 
         public override void Update(GameTime gameTime)
         {
-            foreach (GameScreen screen in GetStack())
-                if (screen.Enabled) screen.Update(gameTime);
-
+            // The transition comes first, so that a screen is updated before it is first drawn.
             GameScreen newScreen = CurrentScreen;
             if (CurrentScreen.GetTransition(gameTime, ref newScreen) && newScreen != CurrentScreen)
             {
@@ -50,6 +48,9 @@ namespace Oops.Xna.Framework.GameState
                 newScreen.Enter(gameTime, ref previousScreen);
                 CurrentScreen = newScreen;
             }
+
+            foreach (GameScreen screen in GetStack())
+                if (screen.Enabled) screen.Update(gameTime);
         }
 
         public override void Draw(GameTime gameTime)

@@ -48,6 +48,7 @@ namespace Oops.Xna.Framework.Testing.App
 
 		protected bool _shadow = false;
 		private bool _showHelp = false;
+		private bool _wireframe, _drawBoundingBoxes, _noDraw;
 
 		protected abstract void DrawWorld(Effect effect, EffectParameter world, EffectParameter texture);
 		protected abstract void Reset();
@@ -257,6 +258,15 @@ namespace Oops.Xna.Framework.Testing.App
 					if (InputService.IsKeyPressed(Keys.PageDown))
 						_pssmEffect.SplitCount = Math.Max(0, _pssmEffect.SplitCount - 1);
 
+					if (InputService.IsKeyPressed(Keys.Tab) || InputService.IsGamePadButtonPressed(playerIndex, Buttons.DPadUp))
+						_viewpoint.ActiveCamera = _viewpoint.Cameras[(_viewpoint.Cameras.IndexOf(_viewpoint.ActiveCamera) + 1) % _viewpoint.Cameras.Count];
+					if (InputService.IsKeyPressed(Keys.F1) || InputService.IsGamePadButtonPressed(playerIndex, Buttons.DPadLeft))
+						_wireframe = !_wireframe;
+					if (InputService.IsKeyPressed(Keys.F2) || InputService.IsGamePadButtonPressed(playerIndex, Buttons.DPadRight))
+						_drawBoundingBoxes = !_drawBoundingBoxes;
+					if (InputService.IsKeyPressed(Keys.F3) || InputService.IsGamePadButtonPressed(playerIndex, Buttons.DPadDown))
+						_noDraw = !_noDraw;
+
 					Vector3 torque = Vector3.Zero;
 					if (InputService.IsKeyDown(Keys.LeftControl)) torque.Y += ForceFactor;
 					if (InputService.IsKeyDown(Keys.LeftAlt)) torque.Y -= ForceFactor;
@@ -313,6 +323,8 @@ namespace Oops.Xna.Framework.Testing.App
 				this.DrawScene(_basicEffect, _basicEffect.Parameters["World"], _basicEffect.Parameters["BasicTexture"]);
 			}
 
+			this.GraphicsDevice.RenderState.FillMode = FillMode.Solid;
+
 			// SaveState restores device state after the text so the next 3D draw is not affected
 			// by sprite settings.
 			_spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
@@ -343,6 +355,8 @@ namespace Oops.Xna.Framework.Testing.App
 		/// </summary>
 		public virtual void DrawScene(Effect effect, EffectParameter world, EffectParameter texture)
 		{
+			if (_noDraw) return;
+			this.GraphicsDevice.RenderState.FillMode = _wireframe ? FillMode.WireFrame : FillMode.Solid;
 			effect.Begin();
 			effect.CurrentTechnique.Passes[0].Begin();
 
@@ -375,6 +389,16 @@ namespace Oops.Xna.Framework.Testing.App
 				this.DrawShape(effect, _spheres[i]);
 				effect.CommitChanges();
 				this.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, _sphere.Vertices, 0, _sphere.Vertices.Length, _sphere.Indices, 0, _sphere.Indices.Length / 3);
+			}
+
+			// Bounding boxes of the bounded groups, as the unit box's vertices taken two by two.
+			for (int i = 0; _drawBoundingBoxes && i < _physics.CollisionSystem.CollisionGroups.Count; ++i)
+			{
+				BoundingBox bounds = _physics.CollisionSystem.CollisionGroups[i].BoundingBox;
+				if (float.IsInfinity(bounds.Max.X)) continue;
+				world.SetValue(Matrix.CreateScale((bounds.Max - bounds.Min) * 0.5f) * Matrix.CreateTranslation((bounds.Max + bounds.Min) * 0.5f));
+				effect.CommitChanges();
+				this.GraphicsDevice.DrawUserPrimitives(PrimitiveType.LineList, _box.Vertices, 0, _box.Vertices.Length / 2);
 			}
 
 			effect.CurrentTechnique.Passes[0].End();
