@@ -34,8 +34,8 @@ public class GeometryTests
         Assert.Equal(6 * 8 * 17, sphere.Indices.Length);
         AssertIndicesInside(sphere.Indices, sphere.Vertices);
         Assert.All(sphere.Vertices, vertex => Assert.Equal(1.0f, vertex.Position.Length(), 5));
-        Assert.Equal(sphere.Vertices[0].Position.Y, 1.0f, 5);
-        Assert.Equal(sphere.Vertices[sphere.Vertices.Length - 1].Position.Y, -1.0f, 5);
+        Assert.Equal(1.0f, sphere.Vertices[0].Position.Y, 5);
+        Assert.Equal(-1.0f, sphere.Vertices[sphere.Vertices.Length - 1].Position.Y, 5);
     }
 
     [Fact]
