@@ -56,6 +56,17 @@ internal sealed class Harness : TestGame
         return output.ToString();
     }
 
+    /// <summary>
+    /// Enters the numbered example, then runs its frames, counted from one, while the check on its
+    /// physics, waited for, says to go on; keys follow once the example is entered.
+    /// </summary>
+    public static string RunExample(int number, Func<PhysicsComponent, int, bool> check, string keys = "")
+    {
+        int frame = 0;
+        return Run(EnterExample(number) + keys, game =>
+            game.GameState.CurrentScreen.Name != "Example" + number ? frame == 0 && game.Frame < 600 : check(game.Physics("Example" + number), ++frame));
+    }
+
     public PhysicsComponent Physics(string screen)
     {
         PhysicsComponent physics = GameState.Screens[screen].Components.OfType<PhysicsComponent>().Single();

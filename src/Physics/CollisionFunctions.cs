@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 
 namespace Oops.Xna.Framework.Physics
@@ -12,9 +13,15 @@ namespace Oops.Xna.Framework.Physics
     {
         internal const float Epsilon = 1e-6f;
 
+        // Points this close to touching are kept, so that a resting contact does not flicker.
+        private const float Margin = 0.05f;
+
         internal static void Collide(CollisionShape shape0, CollisionShape shape1, CollisionHandler handler)
         {
-            if (Rank(shape0) > Rank(shape1))
+            // Two shapes of a kind always come in the same order, so that a contact holds its
+            // reference face and its last impulses from one step to the next.
+            int rank0 = Rank(shape0), rank1 = Rank(shape1);
+            if (rank0 > rank1 || (rank0 == rank1 && RuntimeHelpers.GetHashCode(shape0) > RuntimeHelpers.GetHashCode(shape1)))
             {
                 CollisionShape swap = shape0;
                 shape0 = shape1;
@@ -107,7 +114,7 @@ namespace Oops.Xna.Framework.Physics
             foreach (Vector3 corner in GetCorners(box))
             {
                 float height = Vector3.Dot(plane.Normal, corner) - plane.Distance;
-                if (height < 0.0f) points.Add(new CollisionPoint(corner, -height));
+                if (height < Margin) points.Add(new CollisionPoint(corner, -height));
             }
             if (points.Count > 0) handler(box, plane, plane.Normal, points);
         }
@@ -128,7 +135,7 @@ namespace Oops.Xna.Framework.Physics
                 foreach (Vector3 corner in corners)
                 {
                     float cornerHeight = Vector3.Dot(corner - a, normal);
-                    if (cornerHeight < 0.0f && IsInsideTriangle(corner, a, b, c, normal)) points.Add(new CollisionPoint(corner, -cornerHeight));
+                    if (cornerHeight < Margin && IsInsideTriangle(corner, a, b, c, normal)) points.Add(new CollisionPoint(corner, -cornerHeight));
                 }
                 foreach (Vector3 vertex in new[] { a, b, c })
                 {
@@ -160,8 +167,10 @@ namespace Oops.Xna.Framework.Physics
                 float overlap = GetRadius(axes0, box0.Extents, axis) + GetRadius(axes1, box1.Extents, axis) - Math.Abs(Vector3.Dot(delta, axis));
                 if (overlap < 0.0f) return;
 
-                // An edge axis must be clearly better, so that resting faces keep their face contacts.
-                if (i < 6 ? overlap < depth : overlap * 1.05f + 0.01f < depth)
+                // The first box's faces come before the second's, and faces before edges, unless
+                // clearly worse, so that resting boxes keep the same face contacts.
+                float weight = i < 3 ? 0.0f : i < 6 ? 1.0f : 2.0f;
+                if (overlap * (1.0f + 0.025f * weight) + 0.005f * weight < depth)
                 {
                     depth = overlap;
                     best = i;
@@ -196,7 +205,7 @@ namespace Oops.Xna.Framework.Physics
                 foreach (Vector3 point in polygon)
                 {
                     float pointDepth = Vector3.Dot(faceCentre - point, faceNormal);
-                    if (pointDepth > 0.0f) points.Add(new CollisionPoint(point, pointDepth));
+                    if (pointDepth > -Margin) points.Add(new CollisionPoint(point, pointDepth));
                 }
             }
             else

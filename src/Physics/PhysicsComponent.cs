@@ -15,7 +15,7 @@ namespace Oops.Xna.Framework.Physics
     {
         internal static readonly Vector3 Gravity = new Vector3(0.0f, -9.81f, 0.0f);
 
-        private const int Iterations = 10;
+        private const int Iterations = 20;
         private const float WarmStartDistance = 0.5f;
 
         private ICollisionCallback callback;

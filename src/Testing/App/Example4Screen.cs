@@ -37,6 +37,7 @@ namespace Oops.Xna.Framework.Testing.App
             for (int i = 0; i < 20; i++)
             {
                 RigidBody rigidBody = new RigidBody();
+                rigidBody.AngularDamping = 0.3f;
                 if (i % 2 == 0)
                 {
                     AddBox(rigidBody, new Vector3(5.0f, 1.0f, 1.0f), Vector3.Zero);
