@@ -60,12 +60,14 @@ internal sealed class Harness : TestGame
     /// Enters the numbered example, then runs its frames, counted from one, while the check on its
     /// physics, waited for, says to go on; keys follow once the example is entered.
     /// </summary>
-    public static string RunExample(int number, Func<PhysicsComponent, int, bool> check, string keys = "")
+    public static string RunExample(int number, Func<Harness, PhysicsComponent, int, bool> check, string keys = "")
     {
         int frame = 0;
         return Run(EnterExample(number) + keys, game =>
-            game.GameState.CurrentScreen.Name != "Example" + number ? frame == 0 && game.Frame < 600 : check(game.Physics("Example" + number), ++frame));
+            game.GameState.CurrentScreen.Name != "Example" + number ? frame == 0 && game.Frame < 600 : check(game, game.Physics("Example" + number), ++frame));
     }
+
+    public static string Repeat(string keys, int frames) => string.Concat(Enumerable.Repeat(keys + "\n", frames));
 
     public PhysicsComponent Physics(string screen)
     {

@@ -128,7 +128,7 @@ namespace Oops.Xna.Framework.Physics
             {
                 Vector3 a = mesh.Vertices[i * 3], b = mesh.Vertices[i * 3 + 1], c = mesh.Vertices[i * 3 + 2], normal = mesh.Normals[i];
                 float radius = GetRadius(axes, box.Extents, normal), height = Vector3.Dot(box.Position - a, normal);
-                if (height < 0.0f || height >= radius) continue;
+                if (height <= -radius || height >= radius) continue;
 
                 // The box's corners under the triangle, and the triangle's corners inside the box.
                 List<CollisionPoint> points = new List<CollisionPoint>();

@@ -78,8 +78,13 @@ namespace Oops.Xna.Framework.Physics
                 if (!contacts.TryGetValue((shape0, shape1), out List<Contact> pairContacts))
                     contacts.Add((shape0, shape1), pairContacts = new List<Contact>());
                 foreach (CollisionPoint point in points)
-                    pairContacts.Add(new Contact(shape0, shape1, normal, point, elapsed,
-                        previous?.Find(contact => (contact.Position - point.Position).LengthSquared() < WarmStartDistance * WarmStartDistance)));
+                {
+                    // A last contact starts one new contact at most, as a mesh's neighbouring
+                    // triangles can touch at the same place.
+                    Contact match = previous?.Find(contact => (contact.Position - point.Position).LengthSquared() < WarmStartDistance * WarmStartDistance);
+                    previous?.Remove(match);
+                    pairContacts.Add(new Contact(shape0, shape1, normal, point, elapsed, match));
+                }
             });
 
             foreach (List<Contact> pairContacts in contacts.Values)

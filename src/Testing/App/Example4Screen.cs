@@ -7,7 +7,7 @@ namespace Oops.Xna.Framework.Testing.App
 {
     /// <summary>
     /// Bodies made of several shapes at offsets in one collision group, dropped onto a ground
-    /// plane: dumbbells of a bar and two spheres, and corners of three bars.
+    /// plane: bars with a sphere at each end, and corners of three bars.
     /// </summary>
     public class Example4Screen : ExampleScreen
     {
@@ -40,9 +40,9 @@ namespace Oops.Xna.Framework.Testing.App
                 rigidBody.AngularDamping = 0.3f;
                 if (i % 2 == 0)
                 {
-                    AddBox(rigidBody, new Vector3(5.0f, 1.0f, 1.0f), Vector3.Zero);
-                    AddSphere(rigidBody, 2.5f, Vector3.Left * 6.0f);
-                    AddSphere(rigidBody, 2.5f, Vector3.Right * 6.0f);
+                    AddBox(rigidBody, new Vector3(5.0f, 2.0f, 2.0f), Vector3.Zero);
+                    AddSphere(rigidBody, 2.0f, Vector3.Left * 6.0f);
+                    AddSphere(rigidBody, 2.0f, Vector3.Right * 6.0f);
                 }
                 else
                 {
