@@ -2,7 +2,7 @@
 // playing from Play until Stop.
 namespace Microsoft.Xna.Framework.Audio
 {
-    public enum AudioStopOptions { AsAuthored, Immediate }
+    public enum AudioStopOptions { AsAuthored }
 
     public class AudioEngine : IDisposable
     {

@@ -6,11 +6,11 @@ using N4 = System.Numerics.Vector4;
 namespace Microsoft.Xna.Framework.Graphics
 {
     [Flags]
-    public enum ClearOptions { Target = 1, DepthBuffer = 2, Stencil = 4 }
-    public enum PrimitiveType { PointList = 1, LineList, LineStrip, TriangleList, TriangleStrip }
-    public enum FillMode { Point = 1, WireFrame, Solid }
-    public enum TextureAddressMode { Wrap = 1, Mirror, Clamp }
-    public enum SurfaceFormat { Color = 1, Single }
+    public enum ClearOptions { Target = 1, DepthBuffer = 2 }
+    public enum PrimitiveType { LineList = 2, TriangleList = 4 }
+    public enum FillMode { WireFrame = 2, Solid }
+    public enum TextureAddressMode { Wrap = 1 }
+    public enum SurfaceFormat { Single = 1 }
 
     public struct Viewport
     {
@@ -82,7 +82,7 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         private static int VertexCount(PrimitiveType primitiveType, int primitiveCount) =>
-            primitiveType == PrimitiveType.TriangleList ? primitiveCount * 3 : primitiveType == PrimitiveType.LineList ? primitiveCount * 2 : primitiveCount + 2;
+            primitiveType == PrimitiveType.TriangleList ? primitiveCount * 3 : primitiveCount * 2;
 
         internal void DrawText(string value) => text.Add(value);
 
@@ -131,10 +131,10 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public enum SpriteBlendMode { None, AlphaBlend, Additive }
-    public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
-    public enum SaveStateMode { None, SaveState }
-    public enum SpriteEffects { None, FlipHorizontally, FlipVertically }
+    public enum SpriteBlendMode { AlphaBlend = 1 }
+    public enum SpriteSortMode { Deferred }
+    public enum SaveStateMode { SaveState = 1 }
+    public enum SpriteEffects { None }
 
     public class SpriteBatch : IDisposable
     {

@@ -13,7 +13,7 @@ namespace Microsoft.Xna.Framework.Input
 
     public enum Buttons { A, B, Y, Back, Start, DPadUp, DPadDown, DPadLeft, DPadRight }
 
-    public enum GamePadDeadZone { None, IndependentAxes, Circular }
+    public enum GamePadDeadZone { None, IndependentAxes }
 
     public struct KeyboardState
     {

@@ -17,7 +17,6 @@ namespace Microsoft.Xna.Framework
         public Vector3 Up => new Vector3(M21, M22, M23);
         public Vector3 Backward => new Vector3(M31, M32, M33);
         public Vector3 Forward => -Backward;
-        public Vector3 Translation => new Vector3(M41, M42, M43);
 
         public static Matrix operator *(Matrix a, Matrix b) => (M)a * (M)b;
         public static bool operator ==(Matrix a, Matrix b) => a.Equals(b);

@@ -73,7 +73,6 @@ namespace Microsoft.Xna.Framework
     {
         public const float Pi = MathF.PI;
         public const float TwoPi = MathF.PI * 2;
-        public const float PiOver2 = MathF.PI / 2;
         public const float PiOver4 = MathF.PI / 4;
 
         public static float ToRadians(float degrees) => degrees * Pi / 180;

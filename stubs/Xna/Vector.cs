@@ -9,18 +9,16 @@ namespace Microsoft.Xna.Framework
         public float X, Y;
 
         public Vector2(float x, float y) { X = x; Y = y; }
-        public Vector2(float value) : this(value, value) { }
 
         public static implicit operator N2(Vector2 v) => new N2(v.X, v.Y);
         public static implicit operator Vector2(N2 v) => new Vector2(v.X, v.Y);
 
         public static Vector2 Zero => default;
-        public static Vector2 One => new Vector2(1);
+        public static Vector2 One => new Vector2(1, 1);
         public static Vector2 UnitX => new Vector2(1, 0);
         public static Vector2 UnitY => new Vector2(0, 1);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => (N2)a + (N2)b;
-        public static Vector2 operator -(Vector2 a, Vector2 b) => (N2)a - (N2)b;
         public static Vector2 operator *(Vector2 a, Vector2 b) => (N2)a * (N2)b;
         public static Vector2 operator *(Vector2 a, float s) => (N2)a * s;
         public static bool operator ==(Vector2 a, Vector2 b) => a.Equals(b);
@@ -30,7 +28,6 @@ namespace Microsoft.Xna.Framework
         public bool Equals(Vector2 other) => X == other.X && Y == other.Y;
         public override bool Equals(object obj) => obj is Vector2 v && Equals(v);
         public override int GetHashCode() => ((N2)this).GetHashCode();
-        public override string ToString() => $"{{X:{X} Y:{Y}}}";
     }
 
     public struct Vector3 : IEquatable<Vector3>
@@ -61,9 +58,7 @@ namespace Microsoft.Xna.Framework
         public static Vector3 operator -(Vector3 a) => -(N3)a;
         public static Vector3 operator *(Vector3 a, Vector3 b) => (N3)a * (N3)b;
         public static Vector3 operator *(Vector3 a, float s) => (N3)a * s;
-        public static Vector3 operator *(float s, Vector3 a) => (N3)a * s;
         public static Vector3 operator /(Vector3 a, float s) => (N3)a / s;
-        public static Vector3 operator /(Vector3 a, Vector3 b) => (N3)a / (N3)b;
         public static bool operator ==(Vector3 a, Vector3 b) => a.Equals(b);
         public static bool operator !=(Vector3 a, Vector3 b) => !a.Equals(b);
 

@@ -19,7 +19,15 @@ namespace Oops.Xna.Framework.Viewpoint.Cameras
         {
             Matrix orientation = Orientation;
             callback.GetTransform(ref target, ref orientation);
+            Follow(target, orientation);
             return Matrix.CreateLookAt(Position, target, Vector3.Up);
+        }
+
+        /// <summary>
+        /// Moves the camera with what it looks at; this camera stays where it is.
+        /// </summary>
+        protected virtual void Follow(Vector3 target, Matrix orientation)
+        {
         }
     }
 }
