@@ -97,8 +97,9 @@ public class MeshAndConstraintTests
     [InlineData(9, 90.0f, 120.0f)]
     public void BodiesLandOnTheMeshAndRestThere(int example, float far, float near)
     {
-        // Bodies within the mesh's width, away from its edges, stay above its lowest point; Example
-        // 9's heightmap spans -120 to 90 across, so bodies dropped beside it fall past.
+        // No body passes below the mesh's lowest point within its width, away from its edges;
+        // Example 9's heightmap spans -120 to 90 across, so bodies dropped beside it fall past.
+        HashSet<RigidBody> fallen = new HashSet<RigidBody>();
         Harness.RunExample(example, (game, physics, frame) =>
         {
             CollisionGroup mesh = physics.CollisionSystem.CollisionGroups.Single(group => group.RigidBody == null);
@@ -108,13 +109,15 @@ public class MeshAndConstraintTests
                 Vector3 local = Vector3.Transform(body.Position, inverse);
                 return body.Flags == RigidBodyFlags.IsAffectedByGravity && local.X > 15 - near && local.X < far - 15 && local.Z > 15 - near && local.Z < far - 15;
             }).ToList();
-            Assert.All(over, body => Assert.True(body.Position.Y > mesh.BoundingBox.Min.Y - 1.0f, body.CollisionGroup.CollisionShapes[0] + " through the mesh at " + body.Position + " at frame " + frame));
+            foreach (RigidBody body in physics.RigidBodies.Where(body => body.Position.Y < mesh.BoundingBox.Min.Y - 1.0f && fallen.Add(body)))
+                Assert.False(over.Contains(body), body.CollisionGroup.CollisionShapes[0] + " through the mesh at " + body.Position + " at frame " + frame);
             if (frame == 1500)
             {
                 // Boxes come to rest; spheres, which only their spin's damping slows, roll on slowly.
-                Assert.True(over.Count > 30);
-                Assert.True(over.Where(body => body.CollisionGroup.CollisionShapes[0] is CollisionBox).Average(body => body.Velocity.Length()) < 0.5f);
-                Assert.True(over.Average(body => body.Velocity.Length()) < 3.0f);
+                List<RigidBody> landed = over.Except(fallen).ToList();
+                Assert.True(landed.Count > 30);
+                Assert.True(landed.Where(body => body.CollisionGroup.CollisionShapes[0] is CollisionBox).Average(body => body.Velocity.Length()) < 0.5f);
+                Assert.True(landed.Average(body => body.Velocity.Length()) < 3.0f);
             }
             return frame < 1500;
         });

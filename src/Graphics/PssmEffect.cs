@@ -125,6 +125,9 @@ namespace Oops.Xna.Framework.Graphics
             Parameters["ShadowMaps"].SetValue(null);
         }
 
+        /// <summary>
+        /// Leaves the effect set to create the shadow maps of the next frame.
+        /// </summary>
         public void EndPssm()
         {
             CurrentTechnique = Techniques["CreateShadowMap"];
