@@ -13,7 +13,12 @@ namespace Oops.Xna.Framework.Testing.App
         private Quadrilateral quad;
 
         public Example1Screen(Game game)
-            : base(game, "Example1")
+            : this(game, "Example1")
+        {
+        }
+
+        protected Example1Screen(Game game, string name)
+            : base(game, name)
         {
             quad = new Quadrilateral(Vector3.Zero, Vector3.Up, Vector3.Backward, 260, 260, 10, 10);
         }
@@ -29,7 +34,14 @@ namespace Oops.Xna.Framework.Testing.App
         protected override void Reset()
         {
             Reset(25, 50);
+            AddPlane();
+        }
 
+        /// <summary>
+        /// The ground plane under the floor quad.
+        /// </summary>
+        protected void AddPlane()
+        {
             CollisionPlane plane = new CollisionPlane();
             plane.Normal = Vector3.UnitY;
             CollisionGroup group = new CollisionGroup();

@@ -1,31 +1,18 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Oops.Xna.Framework.Physics;
 
 namespace Oops.Xna.Framework.Testing.App
 {
     /// <summary>
-    /// Bodies made of several shapes at offsets in one collision group, dropped onto a ground
-    /// plane: bars with a sphere at each end, and corners of three bars.
+    /// Bodies made of several shapes at offsets in one collision group, dropped onto the ground of
+    /// Example 1: bars with a sphere at each end, and corners of three bars.
     /// </summary>
-    public class Example4Screen : ExampleScreen
+    public class Example4Screen : Example1Screen
     {
-        private Texture2D planeTexture;
-        private Quadrilateral quad;
-
         public Example4Screen(Game game)
             : base(game, "Example4")
         {
-            quad = new Quadrilateral(Vector3.Zero, Vector3.Up, Vector3.Backward, 260, 260, 10, 10);
-        }
-
-        protected override void DrawWorld(Effect effect, EffectParameter world, EffectParameter texture)
-        {
-            world.SetValue(Matrix.Identity);
-            texture.SetValue(planeTexture);
-            effect.CommitChanges();
-            GraphicsDevice.DrawUserIndexedPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, quad.Vertices, 0, 4, quad.Indices, 0, 2);
         }
 
         protected override void Reset()
@@ -58,17 +45,7 @@ namespace Oops.Xna.Framework.Testing.App
                 physics.RigidBodies.Add(rigidBody);
             }
 
-            CollisionPlane plane = new CollisionPlane();
-            plane.Normal = Vector3.UnitY;
-            CollisionGroup group = new CollisionGroup();
-            group.CollisionShapes.Add(plane);
-            physics.CollisionSystem.CollisionGroups.Add(group);
-        }
-
-        protected override void LoadContent()
-        {
-            planeTexture = Game.GetContent().Load<Texture2D>(@".\Content\Textures\plane");
-            base.LoadContent();
+            AddPlane();
         }
 
         private void AddBox(RigidBody rigidBody, Vector3 extents, Vector3 offset)
