@@ -5,7 +5,7 @@ using Xunit;
 
 public class GameFlowTests
 {
-    private const string MainList = "Oops! Framework for XNA\n1. Collision with Plane [Yellow]\n2. Box of Balls\n";
+    private const string MainList = "1. Collision with Plane [Yellow]\n2. Box of Balls\n";
 
     [Fact]
     public void StartEnterAnExampleQuitToTheMenuAndExit()
