@@ -45,7 +45,8 @@ namespace Oops.Xna.Framework
                     {
                         // The vertex below is vertex + segmentCount + 1, since each row holds
                         // segmentCount + 1 vertices. Using vertex + segmentCount points one column
-                        // to the left.
+                        // to the left, so the first triangle is the lower half of the quad on the left;
+                        // every quad is covered once, and the seam's extra triangles have no area.
                         indices[index++] = vertex + segmentCount;
                         indices[index++] = vertex;
                         indices[index++] = vertex + segmentCount + 1;

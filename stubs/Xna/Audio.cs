@@ -28,11 +28,12 @@ namespace Microsoft.Xna.Framework.Audio
         public void Dispose() { }
     }
 
-    public class Cue
+    public class Cue : IDisposable
     {
         public bool IsPlaying { get; private set; }
 
         public void Play() => IsPlaying = true;
         public void Stop(AudioStopOptions options) => IsPlaying = false;
+        public void Dispose() { }
     }
 }

@@ -225,8 +225,7 @@ namespace Oops.Xna.Framework.Testing.App
 							_shadow = !_shadow;
 
 						// Help shows only while the button or key is held. The keyboard check
-						// below runs later in the loop and overwrites this value, so H decides
-						// whenever the loop reaches player one's keyboard block.
+						// below runs later in the loop and reads the button again with H.
 						_showHelp = InputService.IsGamePadButtonDown(playerIndex, Buttons.Start);
 					}
 
@@ -250,7 +249,7 @@ namespace Oops.Xna.Framework.Testing.App
 					if (InputService.IsKeyPressed(Keys.Space))
 						_shadow = !_shadow;
 
-					_showHelp = InputService.IsKeyDown(Keys.H);
+					_showHelp = InputService.IsKeyDown(Keys.H) || InputService.IsGamePadButtonDown(playerIndex, Buttons.Start);
 
 					if (InputService.IsKeyPressed(Keys.PageUp))
 						_pssmEffect.SplitCount += 1;

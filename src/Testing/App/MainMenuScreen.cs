@@ -127,6 +127,7 @@ namespace Oops.Xna.Framework.Testing.App {
             // only when none exists or the last one has stopped. A music track that is still
             // playing carries on instead of restarting from the beginning.
             if (musicCue == null || !musicCue.IsPlaying) {
+                if (musicCue != null) musicCue.Dispose();
                 musicCue = soundBank.GetCue("music");
                 musicCue.Play();
             }

@@ -258,6 +258,20 @@ namespace Oops.Xna.Framework.Testing.App
         }
 
         /// <summary>
+        /// Releases the audio banks, which Initialize creates.
+        /// </summary>
+        protected override void Dispose( bool disposing )
+        {
+            if ( disposing )
+            {
+                if ( soundBank != null ) soundBank.Dispose();
+                if ( waveBank != null ) waveBank.Dispose();
+            }
+
+            base.Dispose( disposing );
+        }
+
+        /// <summary>
         /// Initializes the screen's content.
         /// </summary>
         public override void Initialize()
