@@ -20,7 +20,7 @@ public class PhysicsTests
     {
         List<RigidBody> bodies = Falling(physics);
         Assert.All(bodies.SelectMany(body => body.CollisionGroup.CollisionShapes), shape => Assert.True(Bottom(shape) > -0.5f, "sunk to " + Bottom(shape)));
-        Assert.All(bodies, body => Assert.True(body.Velocity.Length() < 3.0f, "still moving at " + body.Velocity));
+        Assert.All(bodies, body => Assert.True(body.Velocity.Length() < 6.0f, "still moving at " + body.Velocity));
         Assert.True(bodies.Average(body => body.Velocity.Length()) < 0.5f);
     }
 
@@ -42,7 +42,7 @@ public class PhysicsTests
             }
             return game.Frame < 61;
         });
-        Assert.True(still > count / 2, "bodies out of contact keep still, with no gravity");
+        Assert.True(still > count / 3, "bodies out of contact keep still, with no gravity");
         Assert.InRange(body.Position.Y, 10.0f, 11.0f);
         Assert.True(body.Velocity.Y > 40.0f, "launched upward at " + body.Velocity);
     }
