@@ -46,7 +46,7 @@ namespace Oops.Xna.Framework.Testing.App
             plane.Normal = Vector3.UnitY;
             CollisionGroup group = new CollisionGroup();
             group.CollisionShapes.Add(plane);
-            physics.CollisionSystem.CollisionGroups.Add(group);
+            _physics.CollisionSystem.CollisionGroups.Add(group);
         }
 
         protected override void LoadContent()

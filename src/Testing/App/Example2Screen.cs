@@ -37,7 +37,7 @@ namespace Oops.Xna.Framework.Testing.App
             Reset( 0, 200 );
 
             // Run the simulation at its normal speed.
-            physics.Speed = 1.0f;
+            _physics.Speed = 1.0f;
 
             // Create a new collision group that will contain all of the collision shapes for the box.
             CollisionGroup group = new CollisionGroup();
@@ -55,7 +55,7 @@ namespace Oops.Xna.Framework.Testing.App
             group.CollisionShapes.Add( shape );
 
             // Add the box to the set of boxes.
-            boxes.Add( shape );
+            _boxes.Add( shape );
 
             // Create a new collision box to represent the front of the box.
             shape = new CollisionBox();
@@ -68,7 +68,7 @@ namespace Oops.Xna.Framework.Testing.App
             group.CollisionShapes.Add( shape );
 
             // Add the box to the set of boxes.
-            boxes.Add( shape );
+            _boxes.Add( shape );
 
             // Create a new collision box to represent the back of the box.
             shape = new CollisionBox();
@@ -81,7 +81,7 @@ namespace Oops.Xna.Framework.Testing.App
             group.CollisionShapes.Add( shape );
 
             // Add the box to the set of boxes.
-            boxes.Add( shape );
+            _boxes.Add( shape );
 
             // Create a new collision box to represent the left side of the box.
             shape = new CollisionBox();
@@ -94,7 +94,7 @@ namespace Oops.Xna.Framework.Testing.App
             group.CollisionShapes.Add( shape );
 
             // Add the box to the set of boxes.
-            boxes.Add( shape );
+            _boxes.Add( shape );
 
             // Create a new collision box to represent the right side of the box.
             shape = new CollisionBox();
@@ -107,7 +107,7 @@ namespace Oops.Xna.Framework.Testing.App
             group.CollisionShapes.Add( shape );
 
             // Add the box to the set of boxes.
-            boxes.Add( shape );
+            _boxes.Add( shape );
 
             // Move the position of the collision group for the box down.
             Vector3 position = Vector3.Down * 150.0f;
@@ -115,24 +115,24 @@ namespace Oops.Xna.Framework.Testing.App
             group.UpdateTransform( ref position );
 
             // For each sphere in the collision system...
-            for ( int i = 0; i < spheres.Count; i++ )
+            for ( int i = 0; i < _spheres.Count; i++ )
             {
                 // Initialize the radius of the next sphere.
-                spheres[ i ].Radius = 16;
+                _spheres[ i ].Radius = 16;
             }
 
             // For each rigid body in the physics system...
-            for ( int i = 0; i < physics.RigidBodies.Count; i++ )
+            for ( int i = 0; i < _physics.RigidBodies.Count; i++ )
             {
                 // Set the acceleration of the next rigid body to drag it down, which will have each of the spheres start sliding down the sides of the box.
-                physics.RigidBodies[ i ].Acceleration = Vector3.Down * 25.0f;
+                _physics.RigidBodies[ i ].Acceleration = Vector3.Down * 25.0f;
 
                 // Initialize the mass properties of the next rigid body.
-                physics.RigidBodies[ i ].CalculateMassProperties( 1.0f );
+                _physics.RigidBodies[ i ].CalculateMassProperties( 1.0f );
             }
 
             // Add the collision group for the box to the collision system.
-            physics.CollisionSystem.CollisionGroups.Add( group );
+            _physics.CollisionSystem.CollisionGroups.Add( group );
         }
 
         #endregion Methods

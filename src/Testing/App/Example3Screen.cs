@@ -61,8 +61,8 @@ namespace Oops.Xna.Framework.Testing.App
                 Matrix orientation = Matrix.CreateFromQuaternion(Quaternion.Normalize(Quaternion.CreateFromYawPitchRoll(float.Epsilon * (i * 3.5f), 0.0f, 0.0f)));
                 rigidBody.UpdateTransform(ref translation, ref orientation);
 
-                boxes.Add(box);
-                physics.RigidBodies.Add(rigidBody);
+                _boxes.Add(box);
+                _physics.RigidBodies.Add(rigidBody);
 
                 // Read after UpdateTransform so that the next box stacks on this box's new
                 // position.
@@ -74,7 +74,7 @@ namespace Oops.Xna.Framework.Testing.App
             plane.Normal = Vector3.UnitY;
             CollisionGroup group = new CollisionGroup();
             group.CollisionShapes.Add(plane);
-            physics.CollisionSystem.CollisionGroups.Add(group);
+            _physics.CollisionSystem.CollisionGroups.Add(group);
         }
 
         protected override void LoadContent()

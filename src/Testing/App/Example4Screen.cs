@@ -42,7 +42,7 @@ namespace Oops.Xna.Framework.Testing.App
                 Vector3 position = random.NextVector3(-90.0f, 90.0f, 50.0f, 170.0f, -90.0f, 90.0f);
                 Matrix orientation = Matrix.CreateFromQuaternion(Quaternion.Normalize(random.NextQuaternion(-90.0f, 90.0f, 50.0f, 70.0f, -90.0f, 90.0f)));
                 rigidBody.UpdateTransform(ref position, ref orientation);
-                physics.RigidBodies.Add(rigidBody);
+                _physics.RigidBodies.Add(rigidBody);
             }
 
             AddPlane();
@@ -54,7 +54,7 @@ namespace Oops.Xna.Framework.Testing.App
             box.Extents = extents;
             box.OffsetPosition = offset;
             rigidBody.CollisionGroup.CollisionShapes.Add(box);
-            boxes.Add(box);
+            _boxes.Add(box);
         }
 
         private void AddSphere(RigidBody rigidBody, float radius, Vector3 offset)
@@ -63,7 +63,7 @@ namespace Oops.Xna.Framework.Testing.App
             sphere.Radius = radius;
             sphere.OffsetPosition = offset;
             rigidBody.CollisionGroup.CollisionShapes.Add(sphere);
-            spheres.Add(sphere);
+            _spheres.Add(sphere);
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Oops.Xna.Framework.Testing.App
 
             collisionGroup.CollisionShapes.Add( plane );
 
-            physics.CollisionSystem.CollisionGroups.Add( collisionGroup );
+            _physics.CollisionSystem.CollisionGroups.Add( collisionGroup );
         }
 
         protected override void LoadContent()
@@ -114,7 +114,7 @@ namespace Oops.Xna.Framework.Testing.App
 
             // The cursor position is turned into two points that define a pick ray from the
             // camera.
-            viewpoint.ActiveCamera.Project( cursor.Position, out p1, out p2 );
+            _viewpoint.ActiveCamera.Project( cursor.Position, out p1, out p2 );
 
             CollisionRay ray = new CollisionRay( p1, p2 );
 
@@ -123,7 +123,7 @@ namespace Oops.Xna.Framework.Testing.App
 
             // p1 and p2 are reused as out parameters; their ray values are no longer needed once
             // the ray is built.
-            if ( physics.CollisionSystem.IntersectsWith( ref ray, null, out group, out p1, out p2, out distance ) )
+            if ( _physics.CollisionSystem.IntersectsWith( ref ray, null, out group, out p1, out p2, out distance ) )
             {
                 selectedCollisionGroup = group;
             }

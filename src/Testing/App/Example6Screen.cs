@@ -41,40 +41,40 @@ namespace Oops.Xna.Framework.Testing.App
             plane.Normal = Vector3.UnitY;
             CollisionGroup group = new CollisionGroup();
             group.CollisionShapes.Add(plane);
-            physics.CollisionSystem.CollisionGroups.Add(group);
+            _physics.CollisionSystem.CollisionGroups.Add(group);
 
             // Each anchor sits 0.7 past its sphere's surface, so the two anchors meet halfway in a
             // 1.4 gap between the spheres.
-            for (int i = 0; i < spheres.Count; i += 2)
+            for (int i = 0; i < _spheres.Count; i += 2)
             {
                 PointToPointConstraint constraint = new PointToPointConstraint();
-                constraint.RigidBody0 = spheres[i].CollisionGroup.RigidBody;
-                constraint.RelativePosition0 = Vector3.Right * (spheres[i].Radius + 0.7f);
-                constraint.RigidBody1 = spheres[i + 1].CollisionGroup.RigidBody;
-                constraint.RelativePosition1 = Vector3.Left * (spheres[i + 1].Radius + 0.7f);
+                constraint.RigidBody0 = _spheres[i].CollisionGroup.RigidBody;
+                constraint.RelativePosition0 = Vector3.Right * (_spheres[i].Radius + 0.7f);
+                constraint.RigidBody1 = _spheres[i + 1].CollisionGroup.RigidBody;
+                constraint.RelativePosition1 = Vector3.Left * (_spheres[i + 1].Radius + 0.7f);
                 constraint.Tolerance = 1.0f;
                 constraint.Timescale = 5.0f;
 
                 // Moves the second body so that its anchor lands exactly on the first body's
                 // anchor. For radii 2 and 3 the centres end up 6.4 apart.
-                Vector3 position = constraint.RigidBody0.Position + Vector3.Right * (spheres[i].Radius + spheres[i + 1].Radius + 1.4f);
+                Vector3 position = constraint.RigidBody0.Position + Vector3.Right * (_spheres[i].Radius + _spheres[i + 1].Radius + 1.4f);
                 constraint.RigidBody1.UpdateTransform(ref position);
-                physics.Constraints.Add(constraint);
+                _physics.Constraints.Add(constraint);
             }
 
-            for (int i = 0; i < boxes.Count; i += 2)
+            for (int i = 0; i < _boxes.Count; i += 2)
             {
                 HingeConstraint constraint = new HingeConstraint();
-                constraint.RigidBody0 = boxes[i].CollisionGroup.RigidBody;
-                constraint.RelativePosition0 = Vector3.Right * (boxes[i].Extents.X + 0.7f);
-                constraint.RigidBody1 = boxes[i + 1].CollisionGroup.RigidBody;
-                constraint.RelativePosition1 = Vector3.Left * (boxes[i + 1].Extents.X + 0.7f);
+                constraint.RigidBody0 = _boxes[i].CollisionGroup.RigidBody;
+                constraint.RelativePosition0 = Vector3.Right * (_boxes[i].Extents.X + 0.7f);
+                constraint.RigidBody1 = _boxes[i + 1].CollisionGroup.RigidBody;
+                constraint.RelativePosition1 = Vector3.Left * (_boxes[i + 1].Extents.X + 0.7f);
 
                 // Same spacing rule as the spheres, using each box's X extent in place of its
                 // radius.
-                Vector3 position = constraint.RigidBody0.Position + Vector3.Right * (boxes[i].Extents.X + boxes[i + 1].Extents.X + 1.4f);
+                Vector3 position = constraint.RigidBody0.Position + Vector3.Right * (_boxes[i].Extents.X + _boxes[i + 1].Extents.X + 1.4f);
                 constraint.RigidBody1.UpdateTransform(ref position);
-                physics.Constraints.Add(constraint);
+                _physics.Constraints.Add(constraint);
             }
         }
 

@@ -50,7 +50,7 @@ namespace Oops.Xna.Framework.Testing.App
             // orientation field.
             Matrix orientation = meshOrientation;
             group.UpdateTransform(ref meshPosition, ref orientation);
-            physics.CollisionSystem.CollisionGroups.Add(group);
+            _physics.CollisionSystem.CollisionGroups.Add(group);
         }
 
         protected override void LoadContent()

@@ -73,7 +73,7 @@ namespace Oops.Xna.Framework.Testing.App
             Matrix orientation = heightmapOrientation;
             group.UpdateTransform( ref heightmapPosition, ref orientation );
 
-            physics.CollisionSystem.CollisionGroups.Add( group );
+            _physics.CollisionSystem.CollisionGroups.Add( group );
         }
 
         protected override void LoadContent()

@@ -56,11 +56,6 @@ namespace Oops.Xna.Framework.Testing.App
 		protected List<CollisionSphere> _spheres = new List<CollisionSphere>();
 		protected List<CollisionBox> _boxes = new List<CollisionBox>();
 
-		protected ViewpointComponent viewpoint => _viewpoint;
-		protected PhysicsComponent physics => _physics;
-		protected List<CollisionSphere> spheres => _spheres;
-		protected List<CollisionBox> boxes => _boxes;
-
 		/// <summary>
 		/// The three components are added to this screen's own collection, so they run only while
 		/// this screen is active.
