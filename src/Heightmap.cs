@@ -78,33 +78,33 @@ namespace Oops.Xna.Framework
                     Vector3 vertexForward = vertices[zForward * width + x].Position;
                     Vector3 vertexRight = vertices[z * width + xRight].Position;
                     Vector3 vertexRightBack = vertices[zBack * width + xRight].Position;
-                    Vector3 normal1, normal2, normal;
+                    Vector3 edge1, edge2, normal;
 
-                    normal1 = vertexBack - vertices[index].Position;
-                    normal2 = vertexLeft - vertices[index].Position;
+                    edge1 = vertexBack - vertices[index].Position;
+                    edge2 = vertexLeft - vertices[index].Position;
                     // The neighbour variables are reused to hold each triangle's normal, so the
                     // last triangle reads the back neighbour again from the array.
-                    Vector3.Cross(ref normal1, ref normal2, out vertexBack);
+                    Vector3.Cross(ref edge1, ref edge2, out vertexBack);
 
-                    normal1 = vertexLeft - vertices[index].Position;
-                    normal2 = vertexLeftForward - vertices[index].Position;
-                    Vector3.Cross(ref normal1, ref normal2, out vertexLeft);
+                    edge1 = vertexLeft - vertices[index].Position;
+                    edge2 = vertexLeftForward - vertices[index].Position;
+                    Vector3.Cross(ref edge1, ref edge2, out vertexLeft);
 
-                    normal1 = vertexLeftForward - vertices[index].Position;
-                    normal2 = vertexForward - vertices[index].Position;
-                    Vector3.Cross(ref normal1, ref normal2, out vertexLeftForward);
+                    edge1 = vertexLeftForward - vertices[index].Position;
+                    edge2 = vertexForward - vertices[index].Position;
+                    Vector3.Cross(ref edge1, ref edge2, out vertexLeftForward);
 
-                    normal1 = vertexForward - vertices[index].Position;
-                    normal2 = vertexRight - vertices[index].Position;
-                    Vector3.Cross(ref normal1, ref normal2, out vertexForward);
+                    edge1 = vertexForward - vertices[index].Position;
+                    edge2 = vertexRight - vertices[index].Position;
+                    Vector3.Cross(ref edge1, ref edge2, out vertexForward);
 
-                    normal1 = vertexRight - vertices[index].Position;
-                    normal2 = vertexRightBack - vertices[index].Position;
-                    Vector3.Cross(ref normal1, ref normal2, out vertexRight);
+                    edge1 = vertexRight - vertices[index].Position;
+                    edge2 = vertexRightBack - vertices[index].Position;
+                    Vector3.Cross(ref edge1, ref edge2, out vertexRight);
 
-                    normal1 = vertexRightBack - vertices[index].Position;
-                    normal2 = vertices[zBack * width + x].Position - vertices[index].Position;
-                    Vector3.Cross(ref normal1, ref normal2, out vertexRightBack);
+                    edge1 = vertexRightBack - vertices[index].Position;
+                    edge2 = vertices[zBack * width + x].Position - vertices[index].Position;
+                    Vector3.Cross(ref edge1, ref edge2, out vertexRightBack);
 
                     // The cross products are not normalised first, so larger triangles pull the
                     // summed normal more strongly toward their own direction.

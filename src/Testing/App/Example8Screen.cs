@@ -33,15 +33,15 @@ namespace Oops.Xna.Framework.Testing.App
 			// Bot
 			foreach (ModelMesh mesh in _botModel.Meshes)
 			{
-				foreach (Effect effect2 in mesh.Effects)
+				foreach (Effect meshEffect in mesh.Effects)
 				{
 					// The bot uses its own effects, so the camera matrices are set on them
 					// directly rather than through the shared effect.
-					effect2.Parameters["World"].SetValue(Matrix.CreateTranslation(Vector3.Up * 5.0f));
-					effect2.Parameters["View"].SetValue(_viewpoint.ActiveCamera.View);
-					effect2.Parameters["Projection"].SetValue(_viewpoint.ActiveCamera.Projection);
-					effect2.Parameters["AnimationTexture"].SetValue((_botModel.Tag as SkinningData).AnimationTexture);
-					effect2.Parameters["AnimationFrame"].SetValue(_animationPlayer.AnimationFrame);
+					meshEffect.Parameters["World"].SetValue(Matrix.CreateTranslation(Vector3.Up * 5.0f));
+					meshEffect.Parameters["View"].SetValue(_viewpoint.ActiveCamera.View);
+					meshEffect.Parameters["Projection"].SetValue(_viewpoint.ActiveCamera.Projection);
+					meshEffect.Parameters["AnimationTexture"].SetValue((_botModel.Tag as SkinningData).AnimationTexture);
+					meshEffect.Parameters["AnimationFrame"].SetValue(_animationPlayer.AnimationFrame);
 				}
 				mesh.Draw();
 			}

@@ -331,8 +331,8 @@ namespace Oops.Xna.Framework.Testing.App
 
 			if (!_showHelp)
 			{
-				Vector2 measurement2 = _defaultFont.MeasureString("Press \"H\" for help");
-				stringPosition.X = this.GraphicsDevice.Viewport.Width * 0.5f - measurement2.X * 0.5f;
+				Vector2 helpMeasurement = _defaultFont.MeasureString("Press \"H\" for help");
+				stringPosition.X = this.GraphicsDevice.Viewport.Width * 0.5f - helpMeasurement.X * 0.5f;
 				// Places the help hint one text line plus 10 pixels above the camera name.
 				stringPosition.Y -= (measurement.Y + 10.0f);
 				_spriteBatch.DrawString(_defaultFont, "Press \"H\" for help", stringPosition, Color.White);

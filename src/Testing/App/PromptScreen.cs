@@ -332,12 +332,12 @@ namespace Oops.Xna.Framework.Testing.App
                 case PromptState.Active:
                 {
                     // With no pad chosen, pads 0 through 3 are all checked, each in turn.
-                    int minSupportedGamePads = ( gamePadIndex == -1 ? 0 : gamePadIndex );
+                    int firstGamePad = ( gamePadIndex == -1 ? 0 : gamePadIndex );
 
-                    int maxSupportedGamePads = ( gamePadIndex == -1 ? 3 : gamePadIndex );
+                    int lastGamePad = ( gamePadIndex == -1 ? 3 : gamePadIndex );
 
                     // For each supported gamepad...
-                    for ( int i = minSupportedGamePads; i <= maxSupportedGamePads; i++ )
+                    for ( int i = firstGamePad; i <= lastGamePad; i++ )
                     {
                         // If the Escape key on the keyboard or the B button or Back button on the gamepad were pressed...
                         if ( InputService.IsKeyPressed( Keys.Escape ) || InputService.IsGamePadButtonPressed( i, Buttons.B ) || InputService.IsGamePadButtonPressed( i, Buttons.Back ) )
