@@ -32,7 +32,7 @@ namespace Oops.Xna.Framework.Testing.App
 
         protected override void Reset()
         {
-            // Reset(0, 200) is taken to create no boxes and 200 spheres; the wall boxes are added
+            // Reset(0, 200) creates no boxes and 200 spheres; the wall boxes are added
             // to the same list afterwards.
             Reset( 0, 200 );
 

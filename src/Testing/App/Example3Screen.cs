@@ -30,7 +30,7 @@ namespace Oops.Xna.Framework.Testing.App
 
         protected override void Reset()
         {
-            // Uses no spheres, and the four boxes come from the base reset.
+            // The base reset makes no boxes, only the four player spheres; the stack is built below.
             Reset(0, 4);
 
             Random randomNumberGenerator = new Random();

@@ -178,9 +178,8 @@ namespace Oops.Xna.Framework.Testing.App {
                         newScreen = prompt;
                         break;
                     case MenuState.CollisionWithPlane:
-                        // In these texts, "|" appears to act as a line break. It is passed through
-                        // to PromptScreen unchanged, and "||" leaves an empty line under the
-                        // title.
+                        // In these texts, "|" is a line break: PromptScreen splits the text on it,
+                        // and "||" leaves an empty line under the title.
                         prompt.Initialize(
                             "1. Collision with Plane||Just a bunch of shapes dropped|from a random distance",
                             this.OnPromptExample1);
@@ -345,8 +344,8 @@ namespace Oops.Xna.Framework.Testing.App {
             collisionGroup.CollisionShapes.Add(this.plane);
             this.physics.CollisionSystem.CollisionGroups.Add(collisionGroup);
 
-            // The audio is loaded after the base Initialize call, which presumably makes
-            // AudioService available. Enter requires soundBank to be non-null.
+            // The audio is loaded after the base Initialize call. Enter requires soundBank to
+            // be non-null.
             base.Initialize();
 
             //Load the audio that is included in this game.
@@ -570,9 +569,8 @@ namespace Oops.Xna.Framework.Testing.App {
                 // by 50 then gives a launch speed of 50 along that direction.
                 shape.CollisionGroup.RigidBody.Velocity =
                     this.random.NextVector3(0.0f, 1.0f, 10.0f, 10.0f, 0.0f, 1.0f);
-                // Normalize is called on the Velocity member directly. This changes the stored
-                // velocity only if Velocity is a field, because the value returned by a property
-                // would be a copy. The same applies to Rotation below.
+                // Velocity and Rotation are fields, so Normalize changes the stored values in
+                // place.
                 shape.CollisionGroup.RigidBody.Velocity.Normalize();
                 shape.CollisionGroup.RigidBody.Velocity *= 50.0f;
 

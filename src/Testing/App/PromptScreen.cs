@@ -280,8 +280,7 @@ namespace Oops.Xna.Framework.Testing.App
 
             // Initialize the wave bank and sound bank for the prompt.
             waveBank = new WaveBank( this.AudioService.AudioEngine, @".\Content\Audio\Prompt.xwb" );
-            // Both banks use the audio engine from AudioService, which is available only after
-            // base.Initialize().
+            // Both banks play through the audio engine of AudioService.
             soundBank = new SoundBank( this.AudioService.AudioEngine, @".\Content\Audio\Prompt.xsb" );
         }
 
