@@ -218,10 +218,6 @@ namespace Oops.Xna.Framework.Testing.App
 
 						if (InputService.IsGamePadButtonPressed(playerIndex, Buttons.Y))
 							_shadow = !_shadow;
-
-						// Help shows only while the button or key is held. The keyboard check
-						// below runs later in the loop and reads the button again with H.
-						_showHelp = InputService.IsGamePadButtonDown(playerIndex, Buttons.Start);
 					}
 
 					Vector2 leftThumbStick = InputService.GetGamePadLeftThumbStick(playerIndex);
@@ -244,6 +240,7 @@ namespace Oops.Xna.Framework.Testing.App
 					if (InputService.IsKeyPressed(Keys.Space))
 						_shadow = !_shadow;
 
+					// Help shows only while the button or key is held.
 					_showHelp = InputService.IsKeyDown(Keys.H) || InputService.IsGamePadButtonDown(playerIndex, Buttons.Start);
 
 					if (InputService.IsKeyPressed(Keys.PageUp))
